@@ -1,0 +1,10 @@
+/// <summary>
+/// 对象池种类
+/// </summary>
+public enum ObjectType
+{
+    Tile,
+    Item,
+    Coin,
+    Enemy
+}
