@@ -9,7 +9,7 @@ GameScene s = GameScene.Build();
 GameManager gm = s.gm;
 s.Step();
 Console.WriteLine($"Start: borders {gm.LeftBorder:F2} .. {gm.RightBorder:F2}; pools: {gm.tilePool.Count} tiles, {gm.itemPool.Count} items, {gm.coinPool.Count} coins, {gm.enemyPool.Count} enemies left");
-Console.WriteLine($"Second platform at {gm.NextTile.transform.position}; music {gm.IsMusicOn}, sound {gm.IsSoundEffectsOn}");
+Console.WriteLine($"Platforms at {string.Join(" and ", gm.transform.GetComponentsInChildren<Tile>().Select(t => t.transform.position))}; music {gm.IsMusicOn}, sound {gm.IsSoundEffectsOn}");
 
 int coin = 0, level = 1, hp = 3;
 string bag = "";
