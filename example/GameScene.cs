@@ -1,7 +1,7 @@
 // The host's part, which Unity plays in the real game: builds in code what Unity would load from the
 // scene and the prefabs (blank placeholder art and clips), steps frames, feeds the mouse as a player
 // would, and stands in for Unity's 2D physics in the plainest form: gravity, landing on the top of
-// solid boxes, and trigger overlaps, delivered as the engine's collision messages.
+// solid boxes with friction, and trigger overlaps, delivered as the engine's collision messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -218,7 +218,7 @@ public class GameScene
 
     /// <summary>
     /// The physics stand-in: moves the player's body under gravity, sets it on the top of a solid
-    /// box it falls onto, and sends the collision and trigger messages to both sides.
+    /// box it falls onto, slows it there by friction, and sends the collision and trigger messages to both sides.
     /// </summary>
     private void Physics()
     {
@@ -245,6 +245,10 @@ public class GameScene
                 nowTouching.Add(other);
             }
         }
+        // Unity's default friction (0.4) slows a body resting on a box, from the frame after it lands.
+        float slow = 0.4f * Gravity * body.gravityScale * dt;
+        if (nowTouching.Overlaps(touching))
+            body.velocity = new Vector2(Mathf.Abs(body.velocity.x) <= slow ? 0f : body.velocity.x - Math.Sign(body.velocity.x) * slow, body.velocity.y);
         foreach (Collider2D other in nowOverlapping.Where(c => !overlapping.Contains(c)))
         {
             player.gameObject.SendMessage("OnTriggerEnter2D", other);

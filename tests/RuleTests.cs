@@ -242,6 +242,7 @@ public class RuleTests : SceneTest
     public void SnowAndIceKeepASlideWhileOtherGroundStops()
     {
         Play();
+        Climb();
         foreach ((string kind, Vector2 landing, Vector2 after) in new[]
         {
             ("snowL", new Vector2(1f, -3f), new Vector2(2f, 0f)),
@@ -251,10 +252,19 @@ public class RuleTests : SceneTest
         {
             OnlyKind(kind);
             GameObject tile = Create(0f);
+            Bounds top = tile.GetComponent<BoxCollider2D>().bounds;
+            s.player.transform.position = new Vector3(top.center.x, top.max.y + s.player.transform.position.y - s.box.bounds.min.y, 0f);
             s.body.velocity = landing;
             s.player.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(tile.GetComponent<Collider2D>()));
             Assert.Equal(after.x, s.body.velocity.x, 3);
             Assert.Equal(0f, s.body.velocity.y);
+
+            s.StepFor(0.2f);
+            Assert.Equal(after.x != 0f, s.player.transform.position.x != top.center.x);
+            s.StepFor(2f, () => s.body.velocity.x == 0f);
+            Assert.Equal(0f, s.body.velocity.x);
+            Assert.Same(tile, gm.CurrentTile);
+            Assert.True(s.player.IsOnTile);
         }
     }
 
