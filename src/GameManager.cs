@@ -132,6 +132,8 @@ public class GameManager : MonoSingleton<GameManager>
     private float dTime;                                          //玩家每次Njump开始后的经过的时间
     private bool isNjumping;                                      //判断是否在Njump
     private bool isNjumping_n;                                    //判断是否在进行单次Njump
+    private int lukUpCount;                                       //正在生效的幸运加成个数
+    private float tempP;                                          //幸运加成前的道具生成概率
     private bool isMusicOn = true;
     private bool isSoundEffectsOn = true;
 
@@ -1367,13 +1369,14 @@ public class GameManager : MonoSingleton<GameManager>
     }
     IEnumerator IELukUp(float time)
     {
-        // The old chance is saved and restored afterwards. If a second boost starts while one is
-        // running, it saves 0.33 as the value to restore.
-        float tempP = Advance.itemProbability;
+        // The chance from before the first running boost is saved, and restored only when the
+        // last running boost ends, so a second boost never keeps 0.33 as the value to restore.
+        if (lukUpCount++ == 0)
+            tempP = Advance.itemProbability;
         Advance.itemProbability = 0.33f;                //将道具的生成概率提升至33%
-        // The boost lasts 20 seconds.
-        yield return new WaitForSeconds(20f);     //持续20秒
-        Advance.itemProbability = tempP;                //恢复初始道具生成概率
+        yield return new WaitForSeconds(time);     //持续time秒
+        if (--lukUpCount == 0)
+            Advance.itemProbability = tempP;                //恢复初始道具生成概率
         ui_Tips.StartCoroutine(ui_Tips.CloseSkill());
     }
 

@@ -231,17 +231,16 @@ public class Player : MonoBehaviour
                     //calculate the angles
                     if (jumpingDirection.x != 0)
                     {
-                        // Atan only covers -90 to 90 degrees, and since the direction always has
-                        // positive Y, a leftward aim shows as a negative angle; the left-facing
-                        // localScale mirrors the sprite to match.
-                        jumpDir.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan(jumpingDirection.y / jumpingDirection.x) * Mathf.Rad2Deg);
+                        // The arrow is a child of the player, so it is drawn in the player's
+                        // mirrored frame: the angle is taken from the X seen in that frame, which
+                        // keeps it in 0 to 90 degrees and the arrow pointing up for either facing.
+                        jumpDir.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan(jumpingDirection.y / (jumpingDirection.x * transform.localScale.x)) * Mathf.Rad2Deg);
                     }
                     else
                     {
                         // A zero X component would divide by zero in Atan, so the arrow is set
-                        // straight up, signed by the facing so the flipped scale still points it
-                        // up.
-                        jumpDir.transform.rotation = Quaternion.Euler(0f, 0f, 90 * transform.localScale.x);
+                        // straight up, which the horizontal mirror of either facing leaves up.
+                        jumpDir.transform.rotation = Quaternion.Euler(0f, 0f, 90);
                     }
 
                     //theh hint color of the jumping direction

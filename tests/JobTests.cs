@@ -32,9 +32,20 @@ public class JobTests : SceneTest
         Input.SetMouse(true, press);
         s.Step();
         float pressTime = Time.time;
+        // The arrow is the player's child: Unity draws its rotation mirrored by the player's facing.
+        void ArrowPointsAlong(Vector2 aim)
+        {
+            double angle = s.player.jumpDir.transform.rotation.eulerAngles.z * System.Math.PI / 180.0;
+            Assert.Equal(aim.normalized.x, s.player.transform.localScale.x * System.Math.Cos(angle), 3);
+            Assert.Equal(aim.normalized.y, System.Math.Sin(angle), 3);
+        }
+        Input.SetMouse(true, press - new Vector2(2f * 96f, 0f));
+        s.Step();
+        ArrowPointsAlong(new Vector2(-0.2f, 1.5f));
         Input.SetMouse(true, press + new Vector2(2f * 96f, 0f));
         for (int i = 0; i < 45; i++)
             s.Step();
+        ArrowPointsAlong(new Vector2(0.2f, 1.5f));
         Assert.True(s.player.particle.activeSelf && s.player.jumpDir.activeSelf);
         Assert.Equal((Time.time - pressTime) / 1.5f, s.inGame.springFG.fillAmount, 3);
         Assert.Equal(s.player.SkillingTime / 20f, s.inGame.skillFG.fillAmount, 3);
@@ -178,6 +189,15 @@ public class JobTests : SceneTest
         s.StepFor(20.1f);
         Assert.Equal(0.2f, gm.Advance.itemProbability);
         Assert.False(s.tips.skill.activeSelf);
+        gm.GetItem(4);
+        gm.GetItem(4);
+        s.Bag()[0].OnItemBtn();
+        s.StepFor(10f);
+        s.Bag()[0].OnItemBtn();
+        s.StepFor(10.1f);
+        Assert.Equal(0.33f, gm.Advance.itemProbability);
+        s.StepFor(10f);
+        Assert.Equal(0.2f, gm.Advance.itemProbability);
 
         Climb();
         gm.GetItem(1);
